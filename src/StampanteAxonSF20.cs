@@ -1,4 +1,3 @@
-using Microsoft.PointOfService;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
