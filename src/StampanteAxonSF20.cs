@@ -442,7 +442,7 @@ namespace frwStampe
             // Chiudi il buffer se attivo
             FineComandiBatch(true);
 
-            return false;
+            return true;
         }
 
         /// <summary>
@@ -1775,9 +1775,9 @@ namespace frwStampe
                                 statoRiepilogativo = Enumerazioni.StatoRiepilogativoRT.Warning;
                             }
 
-                            // The most recent closure date in the scanned list is the one reported
-                            // as DataPrimoFilePendente.
-                            ChiusuraTelematicaDTO priolasina = (listaStato.OrderByDescending(x => x.Data)).FirstOrDefault();
+                            // The oldest closure still waiting is the one reported as
+                            // DataPrimoFilePendente.
+                            ChiusuraTelematicaDTO priolasina = (listaErrori.OrderBy(x => x.Data)).FirstOrDefault();
                             if (priolasina != null)
                             {
                                 statoRegistratore.DataPrimoFilePendente = priolasina.Data;
