@@ -43,5 +43,42 @@ namespace frwStampe.Tests
                 Assert.Equal(6.20m, stampante.LeggiValoreStatoFiscale(Enumerazioni.ValoreStampanteFiscale.TotaleGiorno));
             }
         }
+
+        /// <summary>
+        /// Con la carta da 57 mm la descrizione di vendita è tagliata a 20 caratteri.
+        /// </summary>
+        [Fact]
+        public void Carta57mmTagliaLaDescrizione()
+        {
+            using (Banco banco = new Banco())
+            {
+                StampanteAxonSF20 stampante = banco.Driver<StampanteAxonSF20>(GestoreStampantiPOS.TipoInterfaccia.EthernetUDP);
+                stampante.SetTipoCarta(StampanteAxon.TipoCarta.Tipo57mm);
+                Banco.Scontrino(stampante, "DESCRIZIONE MOLTO LUNGA DI ARTICOLO", 1.00m);
+                Assert.True(banco.Stampato("DESCRIZIONE MOLTO LU 1 x 1.00 1.00"));
+            }
+        }
+
+        /// <summary>
+        /// Gli indici di pagamento di Bancomat e Assegno sono diversi tra Axon (5 e 4) e SF20 (4 e 6).
+        /// </summary>
+        [Fact]
+        public void IndiciPagamentoAxonESF20()
+        {
+            using (Banco banco = new Banco())
+            {
+                StampanteAxonSF20 sf20 = banco.Driver<StampanteAxonSF20>();
+                StampanteAxon axon = banco.Driver<StampanteAxon>();
+                sf20.StampaRigaArticolo("PANE", 1, 10.00m, 1, 10.00m, string.Empty, 22m, string.Empty);
+                axon.StampaPagamento(1.00m, Enumerazioni.TipoPagamento.Bancomat, string.Empty, 9.00m);
+                axon.StampaPagamento(1.00m, Enumerazioni.TipoPagamento.Assegno, string.Empty, 8.00m);
+                sf20.StampaPagamento(1.00m, Enumerazioni.TipoPagamento.Bancomat, string.Empty, 7.00m);
+                sf20.StampaPagamento(7.00m, Enumerazioni.TipoPagamento.Assegno, string.Empty, 0m);
+                Assert.True(banco.Stampato("PAGAMENTO 5 BANCOMAT 1.00"));
+                Assert.True(banco.Stampato("PAGAMENTO 4 ASSEGNO 1.00"));
+                Assert.True(banco.Stampato("PAGAMENTO 4 BANCOMAT 1.00"));
+                Assert.True(banco.Stampato("PAGAMENTO 6 ASSEGNO 7.00"));
+            }
+        }
     }
 }
