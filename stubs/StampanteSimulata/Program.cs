@@ -60,7 +60,7 @@ namespace frwStampe.Simulatore
                 return 1;
             }
 
-            Console.WriteLine("Stampante simulata {0}, firmware {1}", modello, stampante.Firmware);
+            Console.WriteLine("Stampante simulata {0}{1}", modello, modello == "asem" ? string.Empty : ", firmware " + stampante.Firmware);
             Thread.Sleep(Timeout.Infinite);
             return 0;
         }

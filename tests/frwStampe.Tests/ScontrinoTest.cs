@@ -22,7 +22,7 @@ namespace frwStampe.Tests
             {
                 StampanteAxonSF20 stampante = banco.Driver<StampanteAxonSF20>(tipo);
                 Assert.True(stampante.InizioStampa());
-                stampante.StampaRigaArticolo("PANE", 1, 2.50m, 2, 5.00m, "INTEGRALE", 22m, string.Empty);
+                stampante.StampaRigaArticolo("PANE", 1, 2.50m, 2, 5.00m, "INTEGRALE/BIO", 22m, string.Empty);
                 stampante.StampaRigaReparto(2, 1.20m, 1, 1.20m, string.Empty, 0, string.Empty);
                 stampante.StampaDescrizioneAggiuntivaArticolo("SENZA GLUTINE");
                 stampante.StampaCodiceLotteria("ABCD1234");
@@ -36,7 +36,7 @@ namespace frwStampe.Tests
 
                 string[] attese =
                 {
-                    "PANE 2 x 2.50 5.00", "INTEGRALE", "REPARTO 2 1 x 1.20 1.20", "SENZA GLUTINE", "C.F./P.IVA ABCD1234",
+                    "PANE 2 x 2.50 5.00", "INTEGRALE BIO", "REPARTO 2 1 x 1.20 1.20", "SENZA GLUTINE", "C.F./P.IVA ABCD1234",
                     "[barcode 67] 800123456789", "GRAZIE", "ARRIVEDERCI", "PAGAMENTO 1 5.00", "PAGAMENTO 5 CARTA 1.20", "TOTALE 6.20"
                 };
                 Assert.Equal(attese, banco.Stampante.Carta.Select(x => x.Substring(2)).Where(x => attese.Contains(x)));

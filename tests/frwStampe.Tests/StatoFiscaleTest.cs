@@ -24,6 +24,7 @@ namespace frwStampe.Tests
 
                 Dictionary<Enumerazioni.ValoreStampanteFiscale, object> stato = new Dictionary<Enumerazioni.ValoreStampanteFiscale, object>();
                 stampante.LeggiStatoFiscale(stato);
+                Assert.Equal(0, stato[Enumerazioni.ValoreStampanteFiscale.NumScontriniFiscali]);
                 Assert.Equal(1, stato[Enumerazioni.ValoreStampanteFiscale.NumAzzeramenti]);
                 Assert.Equal(2, stato[Enumerazioni.ValoreStampanteFiscale.NumeroChiusuraGiornalieraCorrente]);
                 Assert.Equal(0m, stato[Enumerazioni.ValoreStampanteFiscale.TotaleGiorno]);
