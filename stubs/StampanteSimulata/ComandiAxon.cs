@@ -25,7 +25,7 @@ namespace frwStampe.Simulatore
         private string mCodiceModello;
 
         /// <summary>
-        /// Stato RT e data di inizio.
+        /// Stato RT (1 in servizio).
         /// </summary>
         private string mStatoRT = "1";
 
@@ -35,7 +35,7 @@ namespace frwStampe.Simulatore
         private DateTime mDataInizioRT = new DateTime(2025, 1, 1);
 
         /// <summary>
-        /// Contatori del giorno.
+        /// Numero dell'ultimo scontrino del giorno.
         /// </summary>
         private int mUltimoScontrino;
 
@@ -55,7 +55,7 @@ namespace frwStampe.Simulatore
         private decimal mTotaleGiorno, mTotaleFatture, mTotaleAnnulli, mTotaleResi, mGranTotale;
 
         /// <summary>
-        /// Numero e data dell'ultima chiusura.
+        /// Numero dell'ultima chiusura.
         /// </summary>
         private int mUltimaChiusura;
 
