@@ -78,8 +78,8 @@ namespace frwStampe
 
                 if (mGestisceVenditeZero)
                 {
-                    // The printer's answer is cached after the first successful read. A failed
-                    // read leaves the cache empty, so the next call asks again.
+                    // The printer's answer is cached after the first successful read, until InizializzaParametri
+                    // writes the parameter. A failed read leaves the cache empty, so the next call asks again.
                     if (mIsGestisceRigheVenditaZero.HasValue)
                     {
                         return mIsGestisceRigheVenditaZero.Value;
@@ -546,7 +546,7 @@ namespace frwStampe
                 string.Empty, // Indirizzo 5
                 string.IsNullOrEmpty(codiceFiscale) ? partitaIva : codiceFiscale, // Codice fiscale o partita iva
                 cap, //Cap
-                provincia.ToUpper(), // Prov
+                string.IsNullOrEmpty(provincia) ? string.Empty : provincia.ToUpper(), // Prov
                 string.Empty, // Titolo aggiuntivo
                 string.Empty // Testo aggiuntivo
                 );
@@ -2316,7 +2316,8 @@ namespace frwStampe
                 }
 
                 // The value is read back from the printer, so the result reflects what the device
-                // holds rather than what was requested.
+                // holds rather than what was requested: the cached value is dropped first.
+                mIsGestisceRigheVenditaZero = null;
                 retValue[0] = IsGestisceRigheVenditaZero;
             }
             else

@@ -28,7 +28,8 @@ namespace frwStampe.Tests
 
         /// <summary>
         /// Fattura numerata da ResetNumerazioneFatture con i dati del cliente in 9 campi (SF20); poi una fattura
-        /// con righe, C.F. e P.IVA (Axon) annullata: il totale delle fatture resta quello della prima.
+        /// con righe, C.F. e P.IVA (Axon) annullata: il totale delle fatture resta quello della prima;
+        /// un cliente senza provincia (SF20).
         /// </summary>
         [Fact]
         public void FatturaEAnnulloFattura()
@@ -48,10 +49,11 @@ namespace frwStampe.Tests
                 axon.StampaDatiClienteFattura(new[] { "BIANCHI SPA" }, "BNCLGU80A01F205X", "09876543210");
                 Assert.True(axon.AnnullaFattura());
                 Assert.True(axon.InizioFattura(string.Empty, 0m));
+                Assert.True(sf20.StampaDatiClienteFattura("VERDI SNC", null, null, null, null, null, null, null, "01234567890"));
 
                 string carta = string.Join("\n", banco.Stampante.Carta);
                 Assert.Contains("| FATTURA N. 5\n| ROSSI SRL\n| MARIO\n| ROSSI\n| VIA ROMA 1\n| MILANO\n| 01234567890\n| 20100\n| MI\n", carta);
-                Assert.Contains("| FATTURA N. 6\n| C.F. BNCLGU80A01F205X\n| P.IVA 09876543210\n| BIANCHI SPA\n| DOCUMENTO ANNULLATO\n| FATTURA N. 6", carta);
+                Assert.Contains("| FATTURA N. 6\n| C.F. BNCLGU80A01F205X\n| P.IVA 09876543210\n| BIANCHI SPA\n| DOCUMENTO ANNULLATO\n| FATTURA N. 6\n| VERDI SNC\n| 01234567890", carta);
                 Assert.Equal(10.00m, sf20.LeggiValoreStatoFiscale(Enumerazioni.ValoreStampanteFiscale.TotaleGiornoFatture));
             }
         }

@@ -10,7 +10,8 @@ namespace frwStampe.Tests
     public class ProgrammazioneTest
     {
         /// <summary>
-        /// Aliquote e reparti scritti sono riletti (la natura compresa); i parametri sul 66.4 sono impostati e riletti.
+        /// Aliquote e reparti scritti sono riletti (la natura compresa); i parametri sul 66.4 sono impostati e riletti
+        /// dalla stampante anche dopo una lettura.
         /// </summary>
         [Fact]
         public void AliquoteRepartiParametri()
@@ -29,6 +30,7 @@ namespace frwStampe.Tests
                 Assert.Equal(2, letto.NumeroIva);
                 Assert.Equal("N2", letto.Valori["natura"]);
 
+                Assert.False(stampante.IsGestisceRigheVenditaZero);
                 Assert.Equal(new object[] { true, true }, stampante.InizializzaParametri(new object[] { true, true }));
             }
         }
