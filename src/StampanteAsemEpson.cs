@@ -96,8 +96,7 @@ namespace frwStampe
         /// <returns>True se l'operazione è andata a buon fine.</returns>
         public bool StampaDatiClienteFattura(string[] stringa)
         {
-            // ri is overwritten by every command, so the value returned reflects only the last
-            // command sent.
+            // ri stays true only while every command sent succeeds.
             bool ri = true;
             int numRiga = 0;
             if (stringa == null || stringa.Length == 0)
@@ -109,7 +108,7 @@ namespace frwStampe
                     // a.ToString("00") always gives two digits, for example 3 becomes "03", so the
                     // row field keeps a fixed width.
                     string valore = "1078" + this.SOperatore + "5" + a.ToString("00").Substring(0, 2) + "01" + new string(' ', this.NumeroColonne);
-                    ri = this.EseguiComando(valore, false);
+                    ri &= this.EseguiComando(valore, false);
                 }
             }
             else
@@ -145,7 +144,7 @@ namespace frwStampe
                     string comando = "1078" + this.SOperatore + "6" + tr.Substring(0, 2) + "01" + riga;
 
                     // The loop does not stop on a failed row; later rows are still sent.
-                    ri = this.EseguiComando(comando, false);
+                    ri &= this.EseguiComando(comando, false);
                 }
             }
 

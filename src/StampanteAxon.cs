@@ -116,8 +116,8 @@ namespace frwStampe
         /// <returns></returns>
         public override bool InizioStampaNonFiscale(bool stampaIntestazione)
         {
-            // When the header is requested, ris holds only the result of the last of the three
-            // commands (logo, shop header, card header).
+            // When the header is requested, ris is true only when all three commands (logo, shop
+            // header, card header) succeed.
             bool ris = true;
             if (stampaIntestazione)
             {
@@ -125,9 +125,9 @@ namespace frwStampe
                 // Stampa logo
                 ris = this.EseguiComando("7/1/1/ /");
                 // Stampo intestazione negoziante
-                ris = this.EseguiComando("7/1/20//");
+                ris &= this.EseguiComando("7/1/20//");
                 // Stampo intestazione carta
-                ris = this.EseguiComando("7/1/11//");
+                ris &= this.EseguiComando("7/1/11//");
             }
             else
             {
@@ -1248,7 +1248,7 @@ namespace frwStampe
                 int valoreLetto;
                 // The reply must contain at least three fields, since field 2 holds the closure
                 // number. Otherwise -1 is kept.
-                if (dati != null && dati.Length > 0 && int.TryParse(dati[2], out valoreLetto))
+                if (dati != null && dati.Length > 2 && int.TryParse(dati[2], out valoreLetto))
                 {
                     numChiusura = valoreLetto;
                 }

@@ -1576,7 +1576,7 @@ namespace frwStampe
                             string[] valori = GetDati(risposta, false);
                             decimal decAppoggio;
 
-                            if (valori != null && valori.Length > 0 && decimal.TryParse(valori[4], out decAppoggio))
+                            if (valori != null && valori.Length > 4 && decimal.TryParse(valori[4], out decAppoggio))
                             {
                                 valoreRitorno = decAppoggio / 100;
                             }
