@@ -1194,7 +1194,8 @@ namespace frwStampe
             bool risp = true;
 
             // Errors are collected without throwing while the status is read. The finally block
-            // sets the flag back to true, not to the caller's earlier value.
+            // sets the flag back to the caller's earlier value.
+            bool lanciaEccezioneInErrore = this.IsLanciaEccezioneInErrore;
             this.IsLanciaEccezioneInErrore = false;
             try
             {
@@ -1399,7 +1400,7 @@ namespace frwStampe
             }
             finally
             {
-                this.IsLanciaEccezioneInErrore = true;
+                this.IsLanciaEccezioneInErrore = lanciaEccezioneInErrore;
             }
 
             return risp;
@@ -1414,6 +1415,7 @@ namespace frwStampe
         {
             bool risp = true;
 
+            bool lanciaEccezioneInErrore = this.IsLanciaEccezioneInErrore;
             this.IsLanciaEccezioneInErrore = false;
             try
             {
@@ -1488,7 +1490,7 @@ namespace frwStampe
             }
             finally
             {
-                this.IsLanciaEccezioneInErrore = true;
+                this.IsLanciaEccezioneInErrore = lanciaEccezioneInErrore;
             }
 
             return risp;
@@ -1815,6 +1817,7 @@ namespace frwStampe
         {
             List<ChiusuraTelematicaDTO> listaChiusure = new List<ChiusuraTelematicaDTO>();
 
+            bool lanciaEccezioneInErrore = IsLanciaEccezioneInErrore;
             IsLanciaEccezioneInErrore = false;
             try
             {
@@ -1895,7 +1898,7 @@ namespace frwStampe
             }
             finally
             {
-                IsLanciaEccezioneInErrore = true;
+                IsLanciaEccezioneInErrore = lanciaEccezioneInErrore;
             }
 
             return listaChiusure;
@@ -1962,6 +1965,7 @@ namespace frwStampe
         {
             System.Text.StringBuilder res = new System.Text.StringBuilder();
 
+            bool lanciaEccezioneInErrore = IsLanciaEccezioneInErrore;
             IsLanciaEccezioneInErrore = false;
             try
             {
@@ -1998,7 +2002,7 @@ namespace frwStampe
             }
             finally
             {
-                IsLanciaEccezioneInErrore = true;
+                IsLanciaEccezioneInErrore = lanciaEccezioneInErrore;
             }
 
             return res.ToString();

@@ -1,6 +1,7 @@
 namespace frwStampe.Tests
 {
     using System;
+    using System.Collections.Generic;
     using System.Net;
     using System.Net.Sockets;
     using Xunit;
@@ -12,7 +13,7 @@ namespace frwStampe.Tests
     {
         /// <summary>
         /// Un errore della stampante diventa un'eccezione con il testo delle risorse; senza eccezioni il comando
-        /// restituisce false e il testo resta in Errore.
+        /// restituisce false e il testo resta in Errore, anche dopo la lettura dello stato fiscale.
         /// </summary>
         [Fact]
         public void ErroreStampante()
@@ -24,6 +25,7 @@ namespace frwStampe.Tests
                 Assert.Equal("Errore della stampante n. 13", errore.Message);
 
                 stampante.IsLanciaEccezioneInErrore = false;
+                stampante.LeggiStatoFiscale(new Dictionary<Enumerazioni.ValoreStampanteFiscale, object>());
                 Assert.False(stampante.StampaRigaArticolo("PANE", 1, 0m, 1, 0m, string.Empty, 22m, string.Empty));
                 Assert.Equal("Errore della stampante n. 16", stampante.Errore);
             }
