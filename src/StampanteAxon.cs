@@ -613,15 +613,15 @@ namespace frwStampe
         public bool Reso(string descrizione, int reparto, decimal prezzoUnitario, int quantita, decimal totale, string descrizioneAggiuntiva, decimal aliquotaReparto, string aliquotaNatura)
         {
             //Converte il numero in Stringa
-            string __reparto = reparto.ToString("00");
+            string sReparto = reparto.ToString("00");
 
             //Formatta il valore dell'aliquota
-            string __aliquotaReparto = aliquotaReparto.ToString("#0.00").Replace(',', '.');
+            string sAliquotaReparto = aliquotaReparto.ToString("#0.00").Replace(',', '.');
             //Trasforma il prezzo unitario in un importo fiscale
-            string __prezzo = this.GetFormatoImportoFiscale(prezzoUnitario);
+            string sPrezzo = this.GetFormatoImportoFiscale(prezzoUnitario);
 
             //Trasforma la quantità in una stringa convertendolo in un'importo fiscale
-            string __quantita = quantita.ToString("#0.000").Replace(',', '.');
+            string sQuantita = quantita.ToString("#0.000").Replace(',', '.');
 
             //Ricodificla descrizione articolo
             if (descrizione != string.Empty)
@@ -641,11 +641,11 @@ namespace frwStampe
             // With InviaAliquota false (as in this class), the rate field is sent empty.
             if (!InviaAliquota)
             {
-                __aliquotaReparto = string.Empty;
+                sAliquotaReparto = string.Empty;
             }
 
             //Creazione della stringa
-            string comando = string.Format("3/N/{0}/{4}/{1}/{2}/{3}/{5}/", descrizione, __quantita, __prezzo, __reparto, descrizioneAggiuntiva, __aliquotaReparto);
+            string comando = string.Format("3/N/{0}/{4}/{1}/{2}/{3}/{5}/", descrizione, sQuantita, sPrezzo, sReparto, descrizioneAggiuntiva, sAliquotaReparto);
             return this.EseguiComando(comando);
         }
         #endregion NOTE DI CREDITO
@@ -1221,17 +1221,17 @@ namespace frwStampe
         /// <returns>Numero di scontrino </returns>
         public override int GetNumeroScontrino()
         {
-            int nSconrino = -1;
+            int nScontrino = -1;
             char[] bufferRicevuto = null;
             if (this.EseguiComando("0/", out bufferRicevuto))
             {
                 var dati = GetDati(bufferRicevuto, false);
                 // Field 6 of the "0/" reply is the receipt counter. If it does not parse, TryParse
                 // sets the result to 0, not -1. -1 is returned only when the command fails.
-                int.TryParse(dati[6], out nSconrino);
+                int.TryParse(dati[6], out nScontrino);
             }
 
-            return nSconrino;
+            return nScontrino;
         }
 
         /// <summary>

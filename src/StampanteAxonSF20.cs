@@ -173,7 +173,7 @@ namespace frwStampe
 
         #endregion
 
-        #region Getsione colonne
+        #region Gestione colonne
 
         public override int NumeroColonneDescrizioneAggiuntiva
         {
@@ -837,11 +837,11 @@ namespace frwStampe
             // off all the version-dependent features.
             System.Version ver = new System.Version("52.0"); // Valore di default in caso di problemi di lettura
 
-            string via = (string)LeggiValoreStatoFiscale(Enumerazioni.ValoreStampanteFiscale.VersioneFirmware);
-            if (!string.IsNullOrEmpty(via))
+            string testoFirmware = (string)LeggiValoreStatoFiscale(Enumerazioni.ValoreStampanteFiscale.VersioneFirmware);
+            if (!string.IsNullOrEmpty(testoFirmware))
             {
                 // Estraggo la Versione
-                string versione = via.Substring(via.LastIndexOf("F"), via.Length - via.LastIndexOf("F")).Trim('F', ' ');
+                string versione = testoFirmware.Substring(testoFirmware.LastIndexOf("F"), testoFirmware.Length - testoFirmware.LastIndexOf("F")).Trim('F', ' ');
 
                 if (!versione.Contains("."))
                 {
@@ -1208,7 +1208,7 @@ namespace frwStampe
                 int? numScontDoc = null;
                 int? numScontNFisc = null;
                 int? numAzzerParz = null;
-                int? numChisura = null;
+                int? numChiusura = null;
                 DateTime? dtUltChius = null;
                 decimal? totFatture = null;
 
@@ -1252,7 +1252,7 @@ namespace frwStampe
                             numAzzerParz = intAppoggio;
                             // The current closure number is the last completed one plus one. For
                             // example, if 41 closures are done, the current one is 42.
-                            numChisura = intAppoggio + 1;
+                            numChiusura = intAppoggio + 1;
                         }
 
                         decimal decAppoggio;
@@ -1358,9 +1358,9 @@ namespace frwStampe
                     dizStato.Add(Enumerazioni.ValoreStampanteFiscale.NumAzzeramenti, numAzzerParz.Value);
                 }
 
-                if (numChisura != null)
+                if (numChiusura != null)
                 {
-                    dizStato.Add(Enumerazioni.ValoreStampanteFiscale.NumeroChiusuraGiornalieraCorrente, numChisura.Value);
+                    dizStato.Add(Enumerazioni.ValoreStampanteFiscale.NumeroChiusuraGiornalieraCorrente, numChiusura.Value);
                 }
 
                 if (dtUltChius != null)
@@ -1779,10 +1779,10 @@ namespace frwStampe
 
                             // The oldest closure still waiting is the one reported as
                             // DataPrimoFilePendente.
-                            ChiusuraTelematicaDTO priolasina = (listaErrori.OrderBy(x => x.Data)).FirstOrDefault();
-                            if (priolasina != null)
+                            ChiusuraTelematicaDTO primaInAttesa = (listaErrori.OrderBy(x => x.Data)).FirstOrDefault();
+                            if (primaInAttesa != null)
                             {
-                                statoRegistratore.DataPrimoFilePendente = priolasina.Data;
+                                statoRegistratore.DataPrimoFilePendente = primaInAttesa.Data;
                             }
 
                             statoRegistratore.NumeroFilePendenti = listaErrori.Count;
@@ -1843,8 +1843,8 @@ namespace frwStampe
                     else
                     {
                         //Analizzo la risposta per verificare se è un comando che si aspetta
-                        string appoggiolavaggio = new string(risposta);
-                        string[] rispostaArray = appoggiolavaggio.Replace('\x02', ' ').Split(new Char[] { '/' });
+                        string testoRisposta = new string(risposta);
+                        string[] rispostaArray = testoRisposta.Replace('\x02', ' ').Split(new Char[] { '/' });
                         if (rispostaArray[0].Trim() == "52")
                         {
                             ChiusuraTelematicaDTO chDTO = GetChiusuraDTOFromRisposta(risposta);
@@ -1979,8 +1979,8 @@ namespace frwStampe
                     {
                         if (EseguiComando("*/", out risposta))
                         {
-                            string appoggiolavaggio = new string(risposta);
-                            string[] rispostaArray = appoggiolavaggio.Replace('\x02', ' ').Split(new Char[] { '/' });
+                            string testoRisposta = new string(risposta);
+                            string[] rispostaArray = testoRisposta.Replace('\x02', ' ').Split(new Char[] { '/' });
                             // A reply with code 52 marks the end of the data. Every other reply
                             // has its fields appended one per line.
                             if (rispostaArray[0].Trim() == "52") // Fine dei dati
@@ -2050,7 +2050,7 @@ namespace frwStampe
         /// <param name="lista">La lista delle aliquote</param>
         public override void ScriviAliquote(System.Collections.Generic.List<IvaDTO> lista)
         {
-            bool dav = false;
+            bool daAggiornare = false;
             char[] risposta;
             if (EseguiComando("e/", out risposta))
             {
@@ -2067,10 +2067,10 @@ namespace frwStampe
                     comando = comando + strPercentuale + "/";
                     // The new rate is compared as text against the printer's reply, such as
                     // "22.00". The write is sent only when at least one rate differs.
-                    if (!string.Equals(valori[i], strPercentuale)) dav = true;
+                    if (!string.Equals(valori[i], strPercentuale)) daAggiornare = true;
                 }
 
-                if (dav)
+                if (daAggiornare)
                 {
                     EseguiComando(comando, out risposta);
                 }
