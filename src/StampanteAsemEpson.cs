@@ -275,10 +275,8 @@ namespace frwStampe
             // Each line goes through StampaDescrizioneAggiuntivaArticolo. A failed line does not
             // stop the rest, but the result becomes false.
             bool elaborazioneCorretta = true;
-            int numRiga = 0;
             foreach (string riga in messaggio)
             {
-                numRiga++;
                 // Lines are printed as additional item descriptions, so they follow that method's
                 // length rules.
                 if (!this.StampaDescrizioneAggiuntivaArticolo(riga))
@@ -300,10 +298,8 @@ namespace frwStampe
             // Same rule as the courtesy lines: every line is attempted, and any failure makes the
             // result false.
             bool elaborazioneCorretta = true;
-            int numRiga = 0;
             foreach (string riga in messaggio)
             {
-                numRiga++;
                 if (!this.StampaDescrizioneAggiuntivaArticolo(riga))
                 {
                     elaborazioneCorretta = false;

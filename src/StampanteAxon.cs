@@ -383,7 +383,7 @@ namespace frwStampe
                 descr = this.GetStringaFormattata(descrizione).PadRight(16, ' ').Substring(0, 16);
             }
 
-            string valore = string.Format("5/{0}/{1}/{2}//{3}/", tipo.ToString(), pag, descr, vuoto);
+            string valore = string.Format("5/{0}/{1}/{2}//{3}/", tipo, pag, descr, vuoto);
 
             return this.EseguiComando(valore);
         }

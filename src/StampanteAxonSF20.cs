@@ -710,9 +710,7 @@ namespace frwStampe
                         {
                             string[] valori = GetDati(risposta, false);
 
-                            comando = string.Format(
-                                //Comando
-                                ",/7/", numChiusura);
+                            comando = ",/7/";
 
                             char[] risposta1;
                             if (EseguiComando(comando, out risposta1))
@@ -1376,14 +1374,13 @@ namespace frwStampe
                 valore = LeggiValoreStatoFiscale(Enumerazioni.ValoreStampanteFiscale.MatricolaFiscale);
                 if (valore != null)
                 {
-                    dizStato.Add(Enumerazioni.ValoreStampanteFiscale.MatricolaFiscale, (string)valore);
+                    dizStato.Add(Enumerazioni.ValoreStampanteFiscale.MatricolaFiscale, valore);
                 }
 
                 valore = LeggiValoreStatoFiscale(Enumerazioni.ValoreStampanteFiscale.StatoMemoriaFiscale);
                 if (valore != null)
                 {
-                    dizStato.Add(Enumerazioni.ValoreStampanteFiscale.StatoMemoriaFiscale,
-                        (Enumerazioni.StatoMemoriaFiscale)valore);
+                    dizStato.Add(Enumerazioni.ValoreStampanteFiscale.StatoMemoriaFiscale, valore);
                 }
 
                 risp = EseguiComando("v/", out risposta);
@@ -1745,12 +1742,12 @@ namespace frwStampe
                             }
                             else
                             {
-                                messaggio = string.Format("Non è possibile leggere lo stato di una o più chiusure");
+                                messaggio = "Non è possibile leggere lo stato di una o più chiusure";
                             }
                         }
                         else
                         {
-                            messaggio = string.Format("Non è possibile leggere lo stato delle chiusure");
+                            messaggio = "Non è possibile leggere lo stato delle chiusure";
                             statoRiepilogativo = Enumerazioni.StatoRiepilogativoRT.Warning;
                         }
                     }
@@ -1789,7 +1786,7 @@ namespace frwStampe
                         }
                         else if (listaStato.FindAll(x => x.Stato == Enumerazioni.StatoChiusuraTelematica.NonDisponibile).Count > 0)
                         {
-                            messaggio = string.Format("Non è possibile leggere lo stato di una o più chiusure");
+                            messaggio = "Non è possibile leggere lo stato di una o più chiusure";
                             statoRiepilogativo = Enumerazioni.StatoRiepilogativoRT.Warning;
                         }
                         else
@@ -2101,7 +2098,7 @@ namespace frwStampe
 
                 for (int i = 1; i <= maxReparti; i++)
                 {
-                    string comando = string.Format("d/{0}/", i.ToString());
+                    string comando = string.Format("d/{0}/", i);
                     char[] risposta;
                     // A department whose read fails is skipped, so the result can have gaps in
                     // Numero.
@@ -2241,8 +2238,6 @@ namespace frwStampe
                     indice = "1";
                     break;
             }
-
-            return;
         }
 
         public override bool IsGestisceComandoInvioXmlChiusure
